@@ -9,6 +9,12 @@ public class PlayerHealth : MonoBehaviour
 
     EnterDoor spawn; //a copy of the EnterDoor class
 
+    // Start is called before the first frame update
+    void Start()
+    {
+        spawn = FindObjectOfType<EnterDoor>(); //the door of the current scene
+    }
+
     // Update is called once per frame
     void Update()
     {
