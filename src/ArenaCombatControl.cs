@@ -23,6 +23,7 @@ public class ArenaCombatControl : MonoBehaviour
     {
         // WeaponStats is a ScriptableObject, so this sets the selected asset's attackSpeed to 1
         // for every script that references it. currentWeapon must index into weapons.
+        SetWeaponStats();
         weapons[currentWeapon].attackSpeed = 1;
         Player = GetComponent<Rigidbody2D>();
         myAnimator = GetComponent<Animator>();
