@@ -167,6 +167,7 @@ public class JobTests
         var player = new GameObject("Player");
         player.transform.position = new Vector3(10, 0, 0);
         var camera = new GameObject("Camera");
+        camera.transform.position = new Vector3(0, 0.08f, -10);
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraMovement>().follow = player.transform;
         Frame();
