@@ -203,7 +203,7 @@ public class EnemyAI : MonoBehaviour
         }
         else if (target.transform.position.x >= transform.position.x)
         {
-            transform.rotation = new Quaternion(0, 0, 0, 0); //rotate the enemy back to the original spot
+            transform.rotation = new Quaternion(0, 0, 0, 1); //rotate the enemy back to the original spot
         }
     }
     //end of Decisions & Actions
