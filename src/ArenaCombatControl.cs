@@ -118,10 +118,12 @@ public class ArenaCombatControl : MonoBehaviour
 
 
         Vector3 eulerRot = gameObject.transform.rotation.eulerAngles;
+        if (eulerRot.z > 180f)
+            eulerRot.z -= 360f; //a left tilt reads below 0
         Vector3 local = transform.localPosition;
 
-        // eulerAngles.z reads 0 to 360, so a tilt of -10 reads 350 and is reset. Outside x -4 to 5
-        // the rotation is always reset.
+        // A tilt past 90 degrees either way is reset. Outside x -4 to 5 the rotation is always
+        // reset.
         if (local.x < -4.0f || local.x > 5.0f)
         {
             transform.localRotation = Quaternion.Euler(0, 0, 0);

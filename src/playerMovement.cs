@@ -105,9 +105,11 @@ public class PlayerMovement : MonoBehaviour
 
 
         Vector3 eulerRot = gameObject.transform.rotation.eulerAngles;
+        if (eulerRot.z > 180f)
+            eulerRot.z -= 360f; //a left tilt reads below 0
         Vector3 local = transform.localPosition;
 
-        // z from eulerAngles is 0 to 360, so a small negative tilt also resets to 0.
+        // A tilt past 90 degrees either way resets to 0.
         if (local.x < -4.0f || local.x > 5.0f)
         {
             transform.localRotation = Quaternion.Euler(0, 0, 0);

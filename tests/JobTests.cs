@@ -123,7 +123,7 @@ public class JobTests
     {
         var control = Controller<ArenaCombatControl>();
         Frame();
-        foreach (var (x, tilt, after) in new[] { (0f, 45f, 45f), (0f, 100f, 0f), (0f, -10f, 0f), (6f, 45f, 0f) })
+        foreach (var (x, tilt, after) in new[] { (0f, 45f, 45f), (0f, 100f, 0f), (0f, -10f, 350f), (6f, 45f, 0f) })
         {
             control.transform.position = new Vector3(x, 0, 0);
             control.transform.rotation = Quaternion.Euler(0, 0, tilt);
